@@ -99,19 +99,19 @@ namespace SampleCompiler
                 {
                     string lResults = comp.StandardOutput.ReadToEnd();
                     comp.WaitForExit();
-                    string[] lReturnMines = lResults.Split(new string[]{"error "}, StringSplitOptions.RemoveEmptyEntries);
-                    if (lReturnMines.Length > 1)
+                    string[] lErrorChunks = lResults.Split(new string[]{"error "}, StringSplitOptions.RemoveEmptyEntries);
+                    if (lErrorChunks.Length > 1)
                     {
-                        foreach (string chunk in lReturnMines)
+                        foreach (string chunk in lErrorChunks)
                         {
-                            if (chunk == lReturnMines[0])
+                            if (chunk == lErrorChunks[0])
                             {
                                 continue;
                             }
                             string trimmed = chunk.Trim();
-                            int firstSpacer = trimmed.IndexOf(':');
-                            string theCode = trimmed.Substring(0,firstSpacer);
-                            string theDesc = trimmed.Substring(firstSpacer+1);
+                            int firstColon = trimmed.IndexOf(':');
+                            string theCode = trimmed.Substring(0,firstColon);
+                            string theDesc = trimmed.Substring(firstColon+1);
 
                             if (IsIgnorableErrorCode(theCode))
                                 continue;
