@@ -55,7 +55,7 @@ namespace SampleCompiler
                     if (!proj.CompilesSuccessfully())
                     {
                         sw.WriteLine("\n\n================================================================================");
-                        sw.WriteLine("" + proj.FriendlyName);
+                        sw.WriteLine(proj.FriendlyName);
                         sw.WriteLine("================================================================================\n");
 
                         foreach (CodeBreak cBreak in proj.CodeBreaks)
